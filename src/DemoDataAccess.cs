@@ -16,6 +16,7 @@ namespace DemoDataAccessNS
       DemoStoredProcedure();
       DemoDataSet();
       DemoDataSetCreation();
+      DemoUpdateDataSet();
       DemoUpdateDataSet2();
       DemoException();
       DemoInsert();

@@ -44,7 +44,7 @@ namespace DemoDataAccessNS
 
       try
       {
-        OleDbConnection cxn = new OleDbConnection(s_JetCxnString);
+        using OleDbConnection cxn = new OleDbConnection(s_JetCxnString);
         cxn.Open();
 
         // OLE DB binds parameters by position to each ?, so the name given in AddWithValue is
@@ -71,7 +71,7 @@ namespace DemoDataAccessNS
 
       try
       {
-        OleDbConnection cxn = new OleDbConnection(s_JetCxnString);
+        using OleDbConnection cxn = new OleDbConnection(s_JetCxnString);
         cxn.Open();
 
         string selectStr = "SELECT FirstName, LastName FROM Employees";
@@ -101,7 +101,7 @@ namespace DemoDataAccessNS
 
       try
       {
-        OleDbConnection cxn = new OleDbConnection(s_JetCxnString);
+        using OleDbConnection cxn = new OleDbConnection(s_JetCxnString);
         cxn.Open();
 
         // In Jet, + on text yields NULL if either name is NULL, and GetString then throws on that
@@ -109,8 +109,8 @@ namespace DemoDataAccessNS
         string selectStr = "SELECT FirstName + ' ' + LastName FROM Employees";
         OleDbCommand cmd = new OleDbCommand(selectStr, cxn);
         // With CloseConnection, closing the reader also closes the connection, so this method
-        // never calls cxn.Close.
-        OleDbDataReader reader = cmd.ExecuteReader(CommandBehavior.CloseConnection);
+        // never calls cxn.Close; the using closes the reader when the demo ends.
+        using OleDbDataReader reader = cmd.ExecuteReader(CommandBehavior.CloseConnection);
         while (reader.Read())
           Console.WriteLine("FirstName & LastName = " + reader.GetString(0));
       }
@@ -154,7 +154,7 @@ namespace DemoDataAccessNS
 
       try
       {
-        OleDbConnection cxn = new OleDbConnection(s_JetCxnString);
+        using OleDbConnection cxn = new OleDbConnection(s_JetCxnString);
         cxn.Open();
 
         string selectStr = "SELECT EmployeeID, firstname, lastname FROM Employees";
@@ -194,7 +194,7 @@ namespace DemoDataAccessNS
         string idName    = "EmployeeID";
         string attrName  = "LastName";
 
-        SqlConnection cxn = new SqlConnection(s_SQLServerCxnString);
+        using SqlConnection cxn = new SqlConnection(s_SQLServerCxnString);
         cxn.Open();
 
         string selectStr = "SELECT " + idName + "," + attrName + " FROM " + tableName;
@@ -237,7 +237,7 @@ namespace DemoDataAccessNS
 
       try
       {
-        SqlConnection cxn = new SqlConnection(s_SQLServerCxnString);
+        using SqlConnection cxn = new SqlConnection(s_SQLServerCxnString);
         cxn.Open();
 
         // This runs as a plain text command, so the procedure name and its argument 1 travel as

@@ -63,7 +63,7 @@ namespace System.Data.OleDb
     }
   }
 
-  public class OleDbDataReader
+  public class OleDbDataReader : IDisposable
   {
     private readonly NpgsqlDataReader reader;
 
@@ -80,6 +80,11 @@ namespace System.Data.OleDb
     public string GetString(int i)
     {
       return reader.GetString(i);
+    }
+
+    public void Dispose()
+    {
+      reader.Dispose();
     }
   }
 

@@ -1,12 +1,13 @@
 // Shared part of the stand-ins for the Jet OLE DB provider and SQL Server's client: each hands its
 // calls on to Npgsql and this machine's PostgreSQL server (stubs/start-server.sh).
+using System;
 using System.Data;
 using System.Data.Common;
 using Npgsql;
 
 namespace Stubs
 {
-  public class StandInConnection
+  public class StandInConnection : IDisposable
   {
     internal readonly NpgsqlConnection Connection;
 
@@ -35,6 +36,11 @@ namespace Stubs
     public void Close()
     {
       Connection.Close();
+    }
+
+    public void Dispose()
+    {
+      Connection.Dispose();
     }
   }
 

@@ -1,7 +1,9 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using DemoDataAccessNS;
+using Npgsql;
 using Xunit;
 
 namespace DemoDataAccessTests
@@ -43,6 +45,25 @@ namespace DemoDataAccessTests
       Assert.Equal(new[] { "FirstName & LastName = Nancy Davolio", "FirstName & LastName = Andrew Fuller",
                            "FirstName & LastName = Janet Leverling" },
                    Lines("Running DataReader Access Database Sample..."));
+    }
+
+    [Fact]
+    public void DataReaderClosesItsConnection()
+    {
+      // Clearing the pools ends each session that the demos closed, so one left open is still
+      // there after the few seconds that the server takes to end the others.
+      NpgsqlConnection.ClearAllPools();
+      using NpgsqlConnection cxn = new NpgsqlConnection("Host=localhost;Database=Northwind;Username=Admin");
+      cxn.Open();
+      NpgsqlCommand cmd = new NpgsqlCommand("SELECT count(*) FROM pg_stat_activity " +
+                                            "WHERE datname = current_database() AND pid <> pg_backend_pid()", cxn);
+      long open = (long)cmd.ExecuteScalar();
+      for (int i = 0; i < 50 && open > 0; i++)
+      {
+        Thread.Sleep(100);
+        open = (long)cmd.ExecuteScalar();
+      }
+      Assert.Equal(0, open);
     }
 
     [Fact]

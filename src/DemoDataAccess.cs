@@ -241,8 +241,8 @@ namespace DemoDataAccessNS
         cxn.Open();
 
         // This runs as a plain text command, so the procedure name and its argument 1 travel as
-        // one string, giving "Prc_GetEmployeeById 1".
-        string selectStr = "Prc_GetEmployeeById " + 1;
+        // one string.
+        string selectStr = "Prc_GetEmployeeById 1";
         SqlDataAdapter dAdapter = new SqlDataAdapter();
         dAdapter.SelectCommand = new SqlCommand(selectStr, cxn);
 
